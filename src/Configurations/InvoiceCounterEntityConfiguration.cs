@@ -28,7 +28,8 @@ internal class InvoiceCounterEntityConfiguration : IEntityTypeConfiguration<Invo
         builder.Property(x => x.LastValue).IsRequired();
 
         // The atomic-allocation conflict target used by InvoiceNumberGenerator's INSERT ... ON CONFLICT.
-        builder.HasIndex(x => new { x.TenantId, x.BranchId, x.FiscalYear, x.Series }).IsUnique();
+        // NULLS NOT DISTINCT (PostgreSQL 15+) lets the host's null TenantId conflict too.
+        builder.HasIndex(x => new { x.TenantId, x.BranchId, x.FiscalYear, x.Series }).IsUnique().AreNullsDistinct(false);
 
         builder.ConfigureByConvention();
     }
