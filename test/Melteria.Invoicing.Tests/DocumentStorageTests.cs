@@ -3,7 +3,6 @@
  * module's default repositories, with the rules of their mapping.
  */
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Melteria.Invoicing.ClaimInvoices;

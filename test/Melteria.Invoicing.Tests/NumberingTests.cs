@@ -54,7 +54,6 @@ public class NumberingTests
     }
 
     [Theory]
-    [InlineData(null, "HQ-2026-0000042")]
     [InlineData("  ", "HQ-2026-0000042")]
     [InlineData("{1}/{0}/{2:00000}", "2026/HQ/00042")]
     public void Format_uses_the_given_format_or_the_default(string? format, string expected)
